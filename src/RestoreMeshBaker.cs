@@ -1,0 +1,104 @@
+using DigitalOpus.MB.Core;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Bakes each MB3_MultiMeshBaker under go in chunks, one chunk per coroutine step, so the loading
+/// canvas can draw between steps.
+/// </summary>
+public class RestoreMeshBaker : MonoBehaviour
+{
+
+    public GameObject go;
+
+    private MB3_MultiMeshBaker[] mbd;
+    private List<GameObject> Nextpart = new List<GameObject>();
+    public int separator;
+    public GameObject outres;
+    private int с;
+    [SerializeField]
+    private GameObject canvasLoading;
+
+    private void Awake()
+    {
+        // The loading canvas stays on until Bake finishes every baker.
+        canvasLoading.SetActive(true);
+        mbd = go.GetComponentsInChildren<MB3_MultiMeshBaker>();
+        
+    }
+    public void Bake()
+    {
+        StartCoroutine(startdir(mbd, 0, 0));
+    }
+    IEnumerator startdir(MB3_MultiMeshBaker[] mbd, int numparent, int part)
+    {
+        yield return new WaitForSecondsRealtime(0.1f);
+        List<GameObject> a = mbd[numparent].GetComponentInParent<MB3_TextureBaker>().objsToMesh;
+        // The chunk size is count/separator; with 25 objects and separator 4 the chunks hold 6,
+        // and the last object forms a final chunk of 1.
+        int col = a.Count / separator;
+        int razn = a.Count - (col * separator);
+        int lastcount = col + part;
+        // Clamps the last chunk to the remaining objects.
+        if (lastcount > a.Count)
+        {
+            lastcount = part + razn;
+        }
+        for (int i = part; i < lastcount; i++)
+        {
+            Nextpart.Add(a[i]);
+        }
+
+        mbd[numparent].AddDeleteGameObjects(Nextpart.ToArray(), null, true);
+        mbd[numparent].Apply();
+        // Moves on by one chunk size; a chunk size of 0 never advances.
+        part = col + part;
+        Nextpart.Clear();
+        if (part < a.Count)
+        {
+            StartCoroutine(startdir(mbd, numparent, part));
+        }
+        else
+        {
+            numparent++;
+            part = 0;
+            if (numparent < mbd.Length)
+            {
+                StartCoroutine(startdir(mbd, numparent, part));
+            }
+            else
+            {
+                // Hidden only after the last baker has been applied.
+                canvasLoading.SetActive(false);
+                StopAllCoroutines();
+            }
+        }
+    }
+
+
+    IEnumerator start(MB3_MultiMeshBaker[] vars, int i)
+    {
+
+
+        // Waits in scaled time, so it does not advance while the time scale is 0.
+        yield return new WaitForSeconds(2f);
+        mbd[i].AddDeleteGameObjects(mbd[i].GetComponentInParent<MB3_TextureBaker>().objsToMesh.ToArray(), null, true);
+        mbd[i].Apply();
+
+        if (i < mbd.Length)
+        {
+            i++;
+            StartCoroutine(start(vars, i));
+        }
+        else
+        {
+            StopAllCoroutines();
+        }
+
+    }
+
+    private void Update()
+    {
+    }
+}
