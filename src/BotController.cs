@@ -63,6 +63,7 @@ public class BotController : MonoBehaviour
         hostages.Remove(bot);
         penaltyPanel.ShowPenalty("Hostage");
         GameManager.instance.EarnMoney(-penaltyForHostage);
+        MissionController.instance.OnHostageDown();
     }
 
     void SomeSwatDie(Bot bot)

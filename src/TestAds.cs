@@ -30,11 +30,13 @@ public class TestAds : MonoBehaviour
         loadingPanel.SetActive(true);
         // Registered on enable and removed on disable, so a hidden screen gets no load callbacks.
         GBNHZinit.AddOnLoadListener(OnAdsLoad);
+        GBNCloud.AddOnLoadListener(OnLoad);
     }
 
     private void OnDisable()
     {
         GBNHZinit.RemoveOnLoadListener(OnAdsLoad);
+        GBNCloud.RemoveOnLoadListener(OnLoad);
     }
 
     private void OnAdsLoad(bool ok)

@@ -1,0 +1,90 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host: loads the scene named on the command line (Menu when none) and reads commands, one a
+/// line: "Type.Method [args]" taps, "wait SECONDS" and "screen".
+/// </summary>
+public static class Program
+{
+    const float FrameLength = 1 / 60f;
+
+    public static void Main(string[] args)
+    {
+        Scenes.Register();
+        SceneManager.LoadScene(args.Length > 0 ? args[0] : "Menu");
+        PlayerLoop.RunFrame(FrameLength);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            Console.Write(Run(line));
+        }
+    }
+
+    /// <summary>Runs one command and returns what it prints.</summary>
+    public static string Run(string command)
+    {
+        var words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return "";
+        if (words[0] == "screen") return Screen();
+        if (words[0] == "wait")
+        {
+            for (int i = (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / FrameLength); i > 0; i--)
+                PlayerLoop.RunFrame(FrameLength);
+            return "";
+        }
+        return Tap(words[0], words.Skip(1).ToArray());
+    }
+
+    /// <summary>Calls the public method on the first active object of the class, then runs a frame.</summary>
+    static string Tap(string target, string[] args)
+    {
+        int dot = target.LastIndexOf('.');
+        string typeName = dot < 0 ? target : target.Substring(0, dot), methodName = target.Substring(dot + 1);
+        var type = typeof(Bot).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
+        if (type == null) return "No class " + typeName + "\n";
+        var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m => m.Name == methodName
+            && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && args.Length <= m.GetParameters().Length);
+        if (method == null) return "No method " + typeName + "." + methodName + " taking " + args.Length + " arguments\n";
+        var target0 = UnityEngine.Object.FindObjectOfType(type);
+        if (target0 == null) return "No active " + typeName + "\n";
+        var parameters = method.GetParameters();
+        var values = parameters.Select((p, i) => i >= args.Length ? p.DefaultValue
+            : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i], true)
+            : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        method.Invoke(target0, values);
+        PlayerLoop.RunFrame(FrameLength);
+        return "";
+    }
+
+    /// <summary>
+    /// The UI that shows: each active object under the Canvas, indented by depth, with a Text's text,
+    /// an Image's sprite name and "(disabled)" on a Button that is not interactable.
+    /// </summary>
+    public static string Screen()
+    {
+        var screen = new StringBuilder();
+        if (Scenes.canvas != null) Print(Scenes.canvas.transform, 0, screen);
+        return screen.ToString();
+    }
+
+    static void Print(Transform t, int depth, StringBuilder screen)
+    {
+        if (!t.gameObject.activeSelf) return;
+        screen.Append(new string(' ', depth * 2)).Append(t.name);
+        var text = t.GetComponent<Text>();
+        if (text != null) screen.Append(": ").Append(text.text.Replace("\n", "\\n"));
+        var image = t.GetComponent<Image>();
+        if (image != null && image.sprite != null) screen.Append(" [").Append(image.sprite.name).Append(']');
+        var button = t.GetComponent<Button>();
+        if (button != null && !button.interactable) screen.Append(" (disabled)");
+        screen.Append('\n');
+        for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, screen);
+    }
+}
