@@ -49,9 +49,10 @@ public class GBNHZinit : MonoBehaviour
 
     private void Update()
     {
+        listeners.RemoveAll(l => l.frame < Time.frameCount - 1);
         foreach (var l in listeners.ToArray())
         {
-            if (l.frame < Time.frameCount && listeners.Remove(l))
+            if (l.frame == Time.frameCount - 1)
             {
                 l.listener(false);
             }
@@ -81,9 +82,10 @@ public class GBNCloud : MonoBehaviour
 
     private void Update()
     {
+        listeners.RemoveAll(l => l.frame < Time.frameCount - 1);
         foreach (var l in listeners.ToArray())
         {
-            if (l.frame < Time.frameCount && listeners.Remove(l) && Directory.Exists(BooksFolder))
+            if (l.frame == Time.frameCount - 1 && Directory.Exists(BooksFolder))
             {
                 foreach (var book in Directory.GetFiles(BooksFolder, "*.json"))
                 {
