@@ -18,12 +18,26 @@ public static class Program
     public static void Main(string[] args)
     {
         Scenes.Register();
-        SceneManager.LoadScene(args.Length > 0 ? args[0] : "Menu");
+        var scene = args.Length > 0 ? args[0] : "Menu";
+        if (!SceneManager.buildList.Exists(s => s.name == scene))
+        {
+            Console.WriteLine("No scene " + scene + "; the scenes are Menu, Game and TestAds");
+            return;
+        }
+        SceneManager.LoadScene(scene);
         PlayerLoop.RunFrame(FrameLength);
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            Console.Write(Run(line));
+            try
+            {
+                Console.Write(Run(line));
+            }
+            catch (Exception e)
+            {
+                // As the engine logs a script's exception and goes on.
+                Console.WriteLine("Exception: " + (e.InnerException ?? e).Message);
+            }
         }
     }
 

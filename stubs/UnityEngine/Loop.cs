@@ -69,7 +69,7 @@ namespace UnityEngine
         internal static void Broadcast(string message, params object[] args)
         {
             foreach (var mb in behaviours.ToArray())
-                if (mb.live) Send(mb, message, args);
+                if (mb.live && mb.started) Send(mb, message, args);
         }
 
         internal static void DestroyNow(Object obj)
