@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using UnityEngine;
 
@@ -32,30 +33,49 @@ public class LANRIDORFlurry
     }
 }
 
-/// <summary>Calls each listener once, on the frame after it was added, with false: no ad server here.</summary>
-public class GBNHZinit : MonoBehaviour
+/// <summary>Listeners that are each called once, on the frame after they were added.</summary>
+internal class NextFrameListeners<T> where T : Delegate
 {
-    private static readonly List<(Action<bool> listener, int frame)> listeners = new List<(Action<bool>, int)>();
+    private readonly List<(T listener, int frame)> listeners = new List<(T, int)>();
 
-    public static void AddOnLoadListener(Action<bool> listener)
+    public void Add(T listener)
     {
         listeners.Add((listener, Time.frameCount));
     }
 
+    public void Remove(T listener)
+    {
+        listeners.RemoveAll(l => l.listener.Equals(listener));
+    }
+
+    /// <summary>The listeners to call on this frame.</summary>
+    public T[] Due()
+    {
+        listeners.RemoveAll(l => l.frame < Time.frameCount - 1);
+        return listeners.Where(l => l.frame == Time.frameCount - 1).Select(l => l.listener).ToArray();
+    }
+}
+
+/// <summary>Calls each listener once, on the frame after it was added, with false: no ad server here.</summary>
+public class GBNHZinit : MonoBehaviour
+{
+    private static readonly NextFrameListeners<Action<bool>> listeners = new NextFrameListeners<Action<bool>>();
+
+    public static void AddOnLoadListener(Action<bool> listener)
+    {
+        listeners.Add(listener);
+    }
+
     public static void RemoveOnLoadListener(Action<bool> listener)
     {
-        listeners.RemoveAll(l => l.listener == listener);
+        listeners.Remove(listener);
     }
 
     private void Update()
     {
-        listeners.RemoveAll(l => l.frame < Time.frameCount - 1);
-        foreach (var l in listeners.ToArray())
+        foreach (var listener in listeners.Due())
         {
-            if (l.frame == Time.frameCount - 1)
-            {
-                l.listener(false);
-            }
+            listener(false);
         }
     }
 }
@@ -66,30 +86,29 @@ public class GBNHZinit : MonoBehaviour
 /// </summary>
 public class GBNCloud : MonoBehaviour
 {
-    private static readonly List<(Action<string, bool> listener, int frame)> listeners = new List<(Action<string, bool>, int)>();
+    private static readonly NextFrameListeners<Action<string, bool>> listeners = new NextFrameListeners<Action<string, bool>>();
 
     private static string BooksFolder => Path.Combine(AppContext.BaseDirectory, "books");
 
     public static void AddOnLoadListener(Action<string, bool> listener)
     {
-        listeners.Add((listener, Time.frameCount));
+        listeners.Add(listener);
     }
 
     public static void RemoveOnLoadListener(Action<string, bool> listener)
     {
-        listeners.RemoveAll(l => l.listener == listener);
+        listeners.Remove(listener);
     }
 
     private void Update()
     {
-        listeners.RemoveAll(l => l.frame < Time.frameCount - 1);
-        foreach (var l in listeners.ToArray())
+        foreach (var listener in listeners.Due())
         {
-            if (l.frame == Time.frameCount - 1 && Directory.Exists(BooksFolder))
+            if (Directory.Exists(BooksFolder))
             {
                 foreach (var book in Directory.GetFiles(BooksFolder, "*.json"))
                 {
-                    l.listener(Path.GetFileNameWithoutExtension(book), false);
+                    listener(Path.GetFileNameWithoutExtension(book), false);
                 }
             }
         }
