@@ -50,12 +50,9 @@ namespace UnityEngine
             }
             Engine.coroutines.RemoveAll(c => c.done);
             Engine.Broadcast("LateUpdate");
-            foreach (var (obj, due) in Engine.pendingDestroy.ToArray())
-                if (due <= Time.time)
-                {
-                    Engine.pendingDestroy.Remove((obj, due));
-                    Engine.DestroyNow(obj);
-                }
+            var dueNow = Engine.pendingDestroy.Where(p => p.due <= Time.time).ToArray();
+            Engine.pendingDestroy.RemoveAll(p => p.due <= Time.time);
+            foreach (var (obj, _) in dueNow) Engine.DestroyNow(obj);
             Engine.objects.RemoveAll(go => go.destroyed);
             Engine.behaviours.RemoveAll(mb => mb.destroyed);
         }
