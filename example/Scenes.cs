@@ -274,19 +274,15 @@ public static class Scenes
     }
 
     /// <summary>Sets serialized fields, public or not, as a scene file would: name, value, name, value...</summary>
-    static void Set(object target, params object[] fields)
+    public static void Set(object target, params object[] fields)
     {
         for (int i = 0; i < fields.Length; i += 2)
         {
-            var field = Enumerable.Repeat(target.GetType(), 1).Concat(Bases(target.GetType()))
-                .Select(t => t.GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .First(f => f != null);
+            var t = target.GetType();
+            FieldInfo field;
+            while ((field = t.GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) == null)
+                t = t.BaseType ?? throw new MissingFieldException(target.GetType().Name, (string)fields[i]);
             field.SetValue(target, fields[i + 1]);
         }
-    }
-
-    static System.Collections.Generic.IEnumerable<Type> Bases(Type type)
-    {
-        for (var t = type.BaseType; t != null; t = t.BaseType) yield return t;
     }
 }

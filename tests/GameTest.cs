@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -45,19 +44,12 @@ public abstract class GameTest
         return screen.Substring(start, (end < 0 ? screen.Length : end) - start);
     }
 
-    /// <summary>Sets a serialized field as a scene would.</summary>
-    protected static void Set(object target, string field, object value)
+    /// <summary>The menu's shop, open on one tab.</summary>
+    protected static void OpenShopTab(int tab)
     {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
+        Load("Menu");
+        Tap("UI_MenuController.OpenShop");
+        Tap("ShopTopPanelSwitcher.SelectPanel " + tab);
     }
 
     /// <summary>A building far above the mission's, with three chained waypoints 2 apart on each floor.</summary>

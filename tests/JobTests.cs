@@ -64,9 +64,7 @@ public class JobTests : GameTest
     [Fact]
     public void An_upgrade_levels_up_for_its_price_and_its_slot_shows_level_price_and_name()
     {
-        Load("Menu");
-        Tap("UI_MenuController.OpenShop");
-        Tap("ShopTopPanelSwitcher.SelectPanel 1");
+        OpenShopTab(1);
         Tap("ShopManager.UpgradeLevelUp 0");
         var slot = Section("upgradeSlot0", "upgradeSlot1");
         Assert.Contains("upgradeName: Power", slot);
@@ -79,26 +77,20 @@ public class JobTests : GameTest
     [Fact]
     public void A_consumable_is_bought_and_its_count_is_saved_and_shown()
     {
-        Load("Menu");
-        Tap("UI_MenuController.OpenShop");
-        Tap("ShopTopPanelSwitcher.SelectPanel 2");
+        OpenShopTab(2);
         Tap("ShopManager.BuyConsumable 0");
         Assert.Contains("countText: 1", Screen);
         Assert.Contains("consumableName: SmartBullet", Screen);
         Assert.Contains("moneyText: 850", Screen);
 
-        Load("Menu");
-        Tap("UI_MenuController.OpenShop");
-        Tap("ShopTopPanelSwitcher.SelectPanel 2");
+        OpenShopTab(2);
         Assert.Contains("countText: 1", Screen);
     }
 
     [Fact]
     public void Shop_tabs_switch()
     {
-        Load("Menu");
-        Tap("UI_MenuController.OpenShop");
-        Tap("ShopTopPanelSwitcher.SelectPanel 2");
+        OpenShopTab(2);
         Assert.Contains("consumablesPanel", Screen);
         Assert.DoesNotContain("itemsPanel", Screen);
         Assert.Contains("consumablesTab [activatedImage]", Screen);
@@ -305,7 +297,7 @@ public class JobTests : GameTest
         Tap("UIcrosshairController.ShowScopeOfCurrentGun");
         Assert.Contains("simpleScope", Screen);
         Assert.DoesNotContain("zoomScope", Screen);
-        Set(Find<GunHanddle>(), "currentGunZoomed", true);
+        Scenes.Set(Find<GunHanddle>(), "currentGunZoomed", true);
         Tap("UIcrosshairController.ShowScopeOfCurrentGun");
         Assert.Contains("zoomScope", Screen);
         Assert.DoesNotContain("simpleScope", Screen);

@@ -99,9 +99,7 @@ public class RuleTests : GameTest
     public void An_upgrade_shows_no_price_at_its_last_slot_and_stops_at_the_level_cap()
     {
         PlayerPrefs.SetInt("money", 5000);
-        Load("Menu");
-        Tap("UI_MenuController.OpenShop");
-        Tap("ShopTopPanelSwitcher.SelectPanel 1");
+        OpenShopTab(1);
         for (int i = 0; i < 3; i++) Tap("ShopManager.UpgradeLevelUp 0");
         Assert.Contains("costText: 250", Section("upgradeSlot0", "upgradeSlot1"));
         Tap("ShopManager.UpgradeLevelUp 0");
@@ -157,7 +155,7 @@ public class RuleTests : GameTest
     {
         PlayerPrefs.SetInt("SelectedDifficult", 1);
         Load("Game");
-        Set(Find<BotController>(), "penaltyForHostage", 1000);
+        Scenes.Set(Find<BotController>(), "penaltyForHostage", 1000);
         Units.OfType<Hostage>().First().Die();
         foreach (var terrorist in Units.OfType<Enemy>().ToArray()) terrorist.Die();
         Wait(0.1f);
