@@ -100,14 +100,16 @@ public class RuleTests : GameTest
     {
         PlayerPrefs.SetInt("money", 5000);
         OpenShopTab(1);
-        for (int i = 0; i < 3; i++) Tap("ShopManager.UpgradeLevelUp 0");
-        Assert.Contains("costText: 250", Section("upgradeSlot0", "upgradeSlot1"));
-        Tap("ShopManager.UpgradeLevelUp 0");
-        Assert.DoesNotContain("costText", Section("upgradeSlot0", "upgradeSlot1"));
-        Assert.DoesNotContain("moneySymbol", Section("upgradeSlot0", "upgradeSlot1"));
+        for (int i = 0; i < 4; i++) Tap("ShopManager.UpgradeLevelUp 0");
+        var slot = Section("upgradeSlot0", "upgradeSlot1");
+        Assert.Contains("costText: 300", slot);
+        Assert.Contains("moneySymbol", slot);
+        Assert.Contains("upgradeButton", slot);
         Assert.Contains("moneyText: 4300", Screen);
         Tap("ShopManager.UpgradeLevelUp 0");
         Assert.Contains("moneyText: 4000", Screen);
+        Assert.DoesNotContain("costText", Section("upgradeSlot0", "upgradeSlot1"));
+        Assert.DoesNotContain("moneySymbol", Section("upgradeSlot0", "upgradeSlot1"));
         Assert.DoesNotContain("upgradeButton", Section("upgradeSlot0", "upgradeSlot1"));
         Assert.DoesNotContain("notActiveSegment", Section("upgradeSlot0", "upgradeSlot1"));
         Tap("ShopManager.UpgradeLevelUp 0");
