@@ -220,8 +220,10 @@ public class JobTests : GameTest
         Tap("GameManager.GenerateNewMission");
         Assert.Contains("terroristAliveText: 0/4\\nTerrorist's", Screen);
         PlayerPrefs.SetInt("money", 5);
+        Tap("GameManager.PauseGame");
         Tap("GameManager.ClearPrefs");
         Assert.Contains("moneyText: 1000", Screen);
+        Assert.Equal(1, Time.timeScale);
         Assert.Contains("terroristAliveText: 0/3\\nTerrorist's", Screen);
         Tap("GameManager.MainMenu");
         Assert.Equal(0, ActiveScene);

@@ -221,6 +221,7 @@ namespace PoliceSniper
         public void ClearPrefs()
         {
             PlayerPrefs.DeleteAll();
+            Time.timeScale = 1;
             Managers.LoadingManager.Instance.ReloadScene();
         }
 
