@@ -61,7 +61,7 @@ public static class Program
     {
         int dot = target.LastIndexOf('.');
         string typeName = dot < 0 ? target : target.Substring(0, dot), methodName = target.Substring(dot + 1);
-        var type = typeof(Bot).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName && typeof(Component).IsAssignableFrom(t));
+        var type = ComponentType(typeName);
         if (type == null) return "No class " + typeName + "\n";
         var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance).FirstOrDefault(m => m.Name == methodName
             && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && args.Length <= m.GetParameters().Length);
@@ -69,13 +69,31 @@ public static class Program
         var target0 = UnityEngine.Object.FindObjectOfType(type);
         if (target0 == null) return "No active " + typeName + "\n";
         var parameters = method.GetParameters();
-        var values = parameters.Select((p, i) => i >= args.Length ? p.DefaultValue
-            : p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i], true)
-            : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        var values = new object[parameters.Length];
+        for (int i = 0; i < parameters.Length; i++)
+        {
+            var p = parameters[i].ParameterType;
+            if (i >= args.Length) values[i] = parameters[i].DefaultValue;
+            else if (p.IsEnum) values[i] = Enum.Parse(p, args[i], true);
+            else if (!typeof(Component).IsAssignableFrom(p)) values[i] = Convert.ChangeType(args[i], p, CultureInfo.InvariantCulture);
+            else
+            {
+                // A component argument names a class: that component of its first active object.
+                var argType = ComponentType(args[i]);
+                if (argType == null) return "No class " + args[i] + "\n";
+                var holder = (Component)UnityEngine.Object.FindObjectOfType(argType);
+                if (holder == null) return "No active " + args[i] + "\n";
+                values[i] = typeof(Component).GetMethod(nameof(Component.GetComponent)).MakeGenericMethod(p).Invoke(holder, null);
+            }
+        }
         method.Invoke(target0, values);
         PlayerLoop.RunFrame(FrameLength);
         return "";
     }
+
+    /// <summary>The game's component class of that name, or null.</summary>
+    static Type ComponentType(string name) =>
+        typeof(Bot).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
 
     /// <summary>
     /// The UI that shows: each active object under the Canvas, indented by depth, with a Text's text,

@@ -273,9 +273,9 @@ public class JobTests : GameTest
         Load("Game");
         foreach (var unit in Units) unit.transform.position += new Vector3(0, 100, 0);
         var bullet = Find<SmartBullet>();
-        var gunCamera = Find<Camera>();
-        Find<SmartBulletCam>().ShowBullet(bullet.transform);
-        Assert.False(gunCamera.enabled);
+        var fpsCamera = Find<Camera>();
+        Tap("SmartBulletCam.ShowBullet SmartBullet");
+        Assert.False(fpsCamera.enabled);
         Tap("GameManager.SmartBulletScreen");
         Tap("SmartBullet.Shoot");
         Tap("SmartBullet.TurnLeft 600");
@@ -289,7 +289,7 @@ public class JobTests : GameTest
         Wait(60);
         Assert.Contains("Попал в стенку", log.ToString());
         Assert.Contains("gamePanel", Screen);
-        Assert.True(gunCamera.enabled);
+        Assert.True(fpsCamera.enabled);
     }
 
     [Fact]
