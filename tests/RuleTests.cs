@@ -108,10 +108,11 @@ public class RuleTests : GameTest
         Assert.Contains("moneyText: 4300", Screen);
         Tap("ShopManager.UpgradeLevelUp 0");
         Assert.Contains("moneyText: 4000", Screen);
-        Assert.DoesNotContain("costText", Section("upgradeSlot0", "upgradeSlot1"));
-        Assert.DoesNotContain("moneySymbol", Section("upgradeSlot0", "upgradeSlot1"));
-        Assert.DoesNotContain("upgradeButton", Section("upgradeSlot0", "upgradeSlot1"));
-        Assert.DoesNotContain("notActiveSegment", Section("upgradeSlot0", "upgradeSlot1"));
+        slot = Section("upgradeSlot0", "upgradeSlot1");
+        Assert.DoesNotContain("costText", slot);
+        Assert.DoesNotContain("moneySymbol", slot);
+        Assert.DoesNotContain("upgradeButton", slot);
+        Assert.DoesNotContain("notActiveSegment", slot);
         Tap("ShopManager.UpgradeLevelUp 0");
         Assert.Contains("moneyText: 4000", Screen);
         Assert.Equal(5, PlayerPrefs.GetInt("Upgrade0"));
