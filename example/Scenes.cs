@@ -159,7 +159,7 @@ public static class Scenes
         var skins = new[] { "Classic", "Desert", "Forest", "Urban", "Gold", "Dragon" };
         var bars = new[] { "Power", "Zoom", "Stability" }.Select((name, i) => new ShopManager.UpgradeBars
         {
-            name = name, upgradePrices = new[] { 100, 150, 200, 250, 300, 0 }, slot = Slot("upgradeSlot" + i, panels[1]),
+            name = name, upgradePrices = new[] { 100, 150, 200, 250, 300 }, slot = Slot("upgradeSlot" + i, panels[1]),
         }).ToArray();
         var consumableSlot = Obj("consumableSlot", panels[2]);
         var slot = Add<ConsumableSlot>(consumableSlot, "countText", Label("countText", consumableSlot), "consumableName",

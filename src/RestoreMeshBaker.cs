@@ -35,9 +35,9 @@ public class RestoreMeshBaker : MonoBehaviour
     {
         yield return new WaitForSecondsRealtime(0.1f);
         List<GameObject> a = mbd[numparent].GetComponentInParent<MB3_TextureBaker>().objsToMesh;
-        // The chunk size is count/separator; with 25 objects and separator 4 the chunks hold 6,
-        // and the last object forms a final chunk of 1.
-        int col = a.Count / separator;
+        // The chunk size is count/separator, at least 1; with 25 objects and separator 4 the chunks
+        // hold 6, and the last object forms a final chunk of 1.
+        int col = System.Math.Max(1, a.Count / separator);
         int razn = a.Count - (col * separator);
         int lastcount = col + part;
         // Clamps the last chunk to the remaining objects.
@@ -52,7 +52,7 @@ public class RestoreMeshBaker : MonoBehaviour
 
         mbd[numparent].AddDeleteGameObjects(Nextpart.ToArray(), null, true);
         mbd[numparent].Apply();
-        // Moves on by one chunk size; a chunk size of 0 never advances.
+        // Moves on by one chunk size.
         part = col + part;
         Nextpart.Clear();
         if (part < a.Count)

@@ -22,12 +22,12 @@ public class ShopManager : MonoBehaviour
         public int[] upgradePrices;
 
         /// <summary>
-        /// A bar at its last price slot reports 0; with 3 prices, levels 0 and 1 cost prices[0] and
-        /// prices[1], and level 2 shows 0.
+        /// A bar past its last price slot reports 0; with 3 prices, levels 0 to 2 cost prices[0] to
+        /// prices[2], and level 3 shows 0.
         /// </summary>
         public int GetPrice()
         {
-            if (curLvl + 1 < upgradePrices.Length)
+            if (curLvl < upgradePrices.Length)
             {
                 return upgradePrices[curLvl];
             }

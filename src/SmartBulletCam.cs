@@ -50,6 +50,7 @@ public class SmartBulletCam : MonoBehaviour
         isShowing = false;
         cam.enabled = false;
         fpsCam.enabled = true;
+        gunCam.enabled = true;
     }
 
     void LateUpdate()

@@ -43,7 +43,12 @@ public class TestAds : MonoBehaviour
     {
         charText.text += ok ? "Загружены данные по Crosspromo и Youtube\n" : "Не загружены данные по Crosspromo и Youtube\n";
         adsLoaded = true;
-        loadingPanel.SetActive(false);
+
+        // The panel is hidden here only when the cloud sheet has also loaded.
+        if (balanceLoaded)
+        {
+            loadingPanel.SetActive(false);
+        }
     }
 
     private void OnLoad(string id, bool succsess)

@@ -274,8 +274,10 @@ public class JobTests : GameTest
         foreach (var unit in Units) unit.transform.position += new Vector3(0, 100, 0);
         var bullet = Find<SmartBullet>();
         var fpsCamera = Find<Camera>();
+        var gunCamera = Find<GunHanddle>().GetComponentsInChildren<Camera>().Single(c => c.name == "gunCam");
         Tap("SmartBulletCam.ShowBullet SmartBullet");
         Assert.False(fpsCamera.enabled);
+        Assert.False(gunCamera.enabled);
         Tap("GameManager.SmartBulletScreen");
         Tap("SmartBullet.Shoot");
         Tap("SmartBullet.TurnLeft 600");
@@ -290,6 +292,7 @@ public class JobTests : GameTest
         Assert.Contains("Попал в стенку", log.ToString());
         Assert.Contains("gamePanel", Screen);
         Assert.True(fpsCamera.enabled);
+        Assert.True(gunCamera.enabled);
     }
 
     [Fact]

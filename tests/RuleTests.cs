@@ -96,7 +96,7 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void An_upgrade_shows_no_price_at_its_last_slot_and_stops_at_the_level_cap()
+    public void An_upgrade_shows_its_last_price_and_stops_at_the_level_cap()
     {
         PlayerPrefs.SetInt("money", 5000);
         OpenShopTab(1);
@@ -151,6 +151,18 @@ public class RuleTests : GameTest
             Assert.Equal(hidden < count, Screen.Contains("canvasLoading"));
         }
         Assert.Equal(Enumerable.Range(1, 4).Select(i => i * chunk).Append(count).Distinct(), seen);
+    }
+
+    [Fact]
+    public void A_baker_with_more_chunks_than_blocks_bakes_one_block_a_step()
+    {
+        Load("Game");
+        var blocks = Find<MB3_TextureBaker>().objsToMesh;
+        Find<RestoreMeshBaker>().separator = blocks.Count + 1;
+        Wait(0.15f);
+        Assert.Equal(1, blocks.Count(b => !b.GetComponent<MeshRenderer>().enabled));
+        Wait(blocks.Count * 0.2f);
+        Assert.DoesNotContain("canvasLoading", Screen);
     }
 
     [Fact]
