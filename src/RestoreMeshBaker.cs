@@ -86,7 +86,7 @@ public class RestoreMeshBaker : MonoBehaviour
         mbd[i].AddDeleteGameObjects(mbd[i].GetComponentInParent<MB3_TextureBaker>().objsToMesh.ToArray(), null, true);
         mbd[i].Apply();
 
-        if (i < mbd.Length)
+        if (i + 1 < mbd.Length)
         {
             i++;
             StartCoroutine(start(vars, i));
