@@ -19,12 +19,12 @@ public class Bot : MonoBehaviour
 
     public delegate void DieDelegate(Bot bot);
 
-    private DieDelegate hf;
+    private DieDelegate dieHandler;
 
     public event DieDelegate DieHandler
     {
-        add { hf += value; }
-        remove { hf -= value; }
+        add { dieHandler += value; }
+        remove { dieHandler -= value; }
     }
 
     public virtual void SetWaypoint(FloorWaypoint wp)
@@ -74,7 +74,7 @@ public class Bot : MonoBehaviour
     /// </summary>
     protected void DieEvent()
     {
-        if (hf != null) hf(this);
+        if (dieHandler != null) dieHandler(this);
         Destroy(this.gameObject, 3);
     }
 
