@@ -67,15 +67,15 @@ public class BuildingGenerator : MonoBehaviour
             GameObject blockPrefab;
             if (w == 0)
             {
-                var ud1 = UnityEngine.Random.Range(0, leftWallBlocks.Length);
-                blockPrefab = Instantiate(leftWallBlocks[ud1], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
+                var blockIndex = UnityEngine.Random.Range(0, leftWallBlocks.Length);
+                blockPrefab = Instantiate(leftWallBlocks[blockIndex], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
                 firstFloorWaypoint = blockPrefab.AddComponent<FloorWaypoint>();
                 floorScript.floorWaypoints[w] = firstFloorWaypoint;
             }
             else if (w == width - 1)
             {
-                var ud1 = UnityEngine.Random.Range(0, rightWallBlocks.Length);
-                blockPrefab = Instantiate(rightWallBlocks[ud1], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
+                var blockIndex = UnityEngine.Random.Range(0, rightWallBlocks.Length);
+                blockPrefab = Instantiate(rightWallBlocks[blockIndex], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
                 var waypoint = blockPrefab.AddComponent<FloorWaypoint>();
                 // On non-active floors no middle blocks were linked, so the right wall links
                 // straight to the left wall.
@@ -90,25 +90,25 @@ public class BuildingGenerator : MonoBehaviour
                 // 3 and 6.
                 if (w % 3 == 0 && w != width - 1)
                 {
-                    var ud1 = UnityEngine.Random.Range(0, doorBlocks.Length);
-                    blockPrefab = Instantiate(doorBlocks[ud1], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
+                    var blockIndex = UnityEngine.Random.Range(0, doorBlocks.Length);
+                    blockPrefab = Instantiate(doorBlocks[blockIndex], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
                 }
                 else
                 {
-                    var ud1 = UnityEngine.Random.Range(0, middleBlocks.Length);
-                    blockPrefab = Instantiate(middleBlocks[ud1], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
+                    var blockIndex = UnityEngine.Random.Range(0, middleBlocks.Length);
+                    blockPrefab = Instantiate(middleBlocks[blockIndex], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
                 }
 
             }
             else if (floorType == Floor.Type.unactiveFloor)
             {
-                var ud1 = UnityEngine.Random.Range(0, middleBlocks.Length);
-                blockPrefab = Instantiate(middleBlocks[ud1], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
+                var blockIndex = UnityEngine.Random.Range(0, middleBlocks.Length);
+                blockPrefab = Instantiate(middleBlocks[blockIndex], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
             }
             else if (floorType == Floor.Type.activeFloor)
             {
-                var ud1 = UnityEngine.Random.Range(0, middleBlocks.Length);
-                blockPrefab = Instantiate(middleBlocks[ud1], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
+                var blockIndex = UnityEngine.Random.Range(0, middleBlocks.Length);
+                blockPrefab = Instantiate(middleBlocks[blockIndex], position - floor.transform.right * firstPieceOffset, quaternion, floor.transform);
                 var currentFloorWaypoint = blockPrefab.AddComponent<FloorWaypoint>();
                 currentFloorWaypoint.SetPreviousWaypoint(firstFloorWaypoint);
                 firstFloorWaypoint.SetNextWaypoint(currentFloorWaypoint);
