@@ -88,7 +88,6 @@ public class ShopManager : MonoBehaviour
 
     private void LoadPrefs()
     {
-        int maxLongRange = upgradeBars.Length;
         for (int i = 0; i < items.Length; i++)
         {
             // Item 0 counts as bought unless a saved value says otherwise.
@@ -97,7 +96,7 @@ public class ShopManager : MonoBehaviour
             else
                 items[0].isBought =  PlayerPrefs.GetInt("ItemBuyed" + 0, 1) > 0 ? true : false;
             // Does not depend on i, so every upgrade level is reloaded once for each item.
-            for (int j = 0; j < maxLongRange; j++)
+            for (int j = 0; j < upgradeBars.Length; j++)
             {
                 upgradeBars[j].curLvl = PlayerPrefs.GetInt("Upgrade" + j, 0);
             }

@@ -46,8 +46,7 @@ public class WarningDetector : MonoBehaviour
         if (botScript != null)
         {
             // Where is lazy. ToArray evaluates the distance filter once per scan.
-            var _bot = BotController.instance.GetBotsOnFloor(botScript.floor).Where(bot => Vector3.Distance(bot.transform.position, transform.position) < detectionRange);
-            var botsOnFloor = _bot.ToArray();
+            var botsOnFloor = BotController.instance.GetBotsOnFloor(botScript.floor).Where(bot => Vector3.Distance(bot.transform.position, transform.position) < detectionRange).ToArray();
 
             if (botsOnFloor.Length > 0)
             {
