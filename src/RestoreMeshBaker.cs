@@ -29,43 +29,43 @@ public class RestoreMeshBaker : MonoBehaviour
     }
     public void Bake()
     {
-        StartCoroutine(startdir(mbd, 0, 0));
+        StartCoroutine(BakeChunk(mbd, 0, 0));
     }
-    IEnumerator startdir(MB3_MultiMeshBaker[] mbd, int numparent, int part)
+    IEnumerator BakeChunk(MB3_MultiMeshBaker[] mbd, int bakerIndex, int part)
     {
         yield return new WaitForSecondsRealtime(0.1f);
-        List<GameObject> a = mbd[numparent].GetComponentInParent<MB3_TextureBaker>().objsToMesh;
+        List<GameObject> a = mbd[bakerIndex].GetComponentInParent<MB3_TextureBaker>().objsToMesh;
         // The chunk size is count/separator, at least 1; with 25 objects and separator 4 the chunks
         // hold 6, and the last object forms a final chunk of 1.
-        int col = System.Math.Max(1, a.Count / separator);
-        int razn = a.Count - (col * separator);
-        int lastcount = col + part;
+        int chunkSize = System.Math.Max(1, a.Count / separator);
+        int remainder = a.Count - (chunkSize * separator);
+        int lastcount = chunkSize + part;
         // Clamps the last chunk to the remaining objects.
         if (lastcount > a.Count)
         {
-            lastcount = part + razn;
+            lastcount = part + remainder;
         }
         for (int i = part; i < lastcount; i++)
         {
             Nextpart.Add(a[i]);
         }
 
-        mbd[numparent].AddDeleteGameObjects(Nextpart.ToArray(), null, true);
-        mbd[numparent].Apply();
+        mbd[bakerIndex].AddDeleteGameObjects(Nextpart.ToArray(), null, true);
+        mbd[bakerIndex].Apply();
         // Moves on by one chunk size.
-        part = col + part;
+        part = chunkSize + part;
         Nextpart.Clear();
         if (part < a.Count)
         {
-            StartCoroutine(startdir(mbd, numparent, part));
+            StartCoroutine(BakeChunk(mbd, bakerIndex, part));
         }
         else
         {
-            numparent++;
+            bakerIndex++;
             part = 0;
-            if (numparent < mbd.Length)
+            if (bakerIndex < mbd.Length)
             {
-                StartCoroutine(startdir(mbd, numparent, part));
+                StartCoroutine(BakeChunk(mbd, bakerIndex, part));
             }
             else
             {
