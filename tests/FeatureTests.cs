@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>One test for each job the game sets out to do, run as the example runs it.</summary>
-public class JobTests : GameTest
+/// <summary>One test for each thing the game sets out to do, run as the example runs it.</summary>
+public class FeatureTests : GameTest
 {
     [Fact]
     public void Menu_panels_switch_and_the_loading_canvas_hides_once_the_ad_loader_reports()

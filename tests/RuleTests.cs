@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, each where the job tests would miss a fault.</summary>
+/// <summary>The rules the features rest on, each where the feature tests would miss a fault.</summary>
 public class RuleTests : GameTest
 {
     static int[] BotsPerFloor(Building building) => building.floors.Select(f => f.GetBots().Count).ToArray();
