@@ -34,20 +34,20 @@ public class RestoreMeshBaker : MonoBehaviour
     IEnumerator BakeChunk(MB3_MultiMeshBaker[] mbd, int bakerIndex, int part)
     {
         yield return new WaitForSecondsRealtime(0.1f);
-        List<GameObject> a = mbd[bakerIndex].GetComponentInParent<MB3_TextureBaker>().objsToMesh;
+        List<GameObject> objsToMesh = mbd[bakerIndex].GetComponentInParent<MB3_TextureBaker>().objsToMesh;
         // The chunk size is count/separator, at least 1; with 25 objects and separator 4 the chunks
         // hold 6, and the last object forms a final chunk of 1.
-        int chunkSize = System.Math.Max(1, a.Count / separator);
-        int remainder = a.Count - (chunkSize * separator);
+        int chunkSize = System.Math.Max(1, objsToMesh.Count / separator);
+        int remainder = objsToMesh.Count - (chunkSize * separator);
         int lastcount = chunkSize + part;
         // Clamps the last chunk to the remaining objects.
-        if (lastcount > a.Count)
+        if (lastcount > objsToMesh.Count)
         {
             lastcount = part + remainder;
         }
         for (int i = part; i < lastcount; i++)
         {
-            Nextpart.Add(a[i]);
+            Nextpart.Add(objsToMesh[i]);
         }
 
         mbd[bakerIndex].AddDeleteGameObjects(Nextpart.ToArray(), null, true);
@@ -55,7 +55,7 @@ public class RestoreMeshBaker : MonoBehaviour
         // Moves on by one chunk size.
         part = chunkSize + part;
         Nextpart.Clear();
-        if (part < a.Count)
+        if (part < objsToMesh.Count)
         {
             StartCoroutine(BakeChunk(mbd, bakerIndex, part));
         }

@@ -34,7 +34,7 @@ public class UI_MenuController : MonoBehaviour
 		SetGameState(GameState.menu);
 	}
 
-	private void OnLoad(bool a)
+	private void OnLoad(bool ok)
 	{
       	canvasLoading.SetActive(false);
 	}
